@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace FlashLightApp
+{
+    public class App : Application
+    {
+        public App()
+        {
+            MainPage = new MainPage();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Xamarin.Forms;
+using Xunit;
+
+namespace FlashLightApp.Tests
+{
+    public class StartTests : PhoneTest
+    {
+        [Fact]
+        public void StartShowsMainPageWithDefaultsAndAsksForPermissions()
+        {
+            var phone = Start();
+
+            Assert.Contains("Image LambButton: off_0.png width 200", Screen.ToString());
+            Assert.Equal("Lamp Was Stopped", ((Label)phone.Find("RepeaterStatus")).Text);
+            Assert.Equal("5 Second", ((Label)phone.Find("SliderValue")).Text);
+            Assert.Contains("asks for android.permission.INTERNET, android.permission.CAMERA, android.permission.FLASHLIGHT (request 0)", Screen.ToString());
+        }
+    }
+}
