@@ -19,14 +19,28 @@ namespace FlashLightApp.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory().FullName);
         }
 
-        protected StringWriter Screen { get; private set; }
+        private StringWriter screen;
 
-        protected Phone Start(int sdk = 28, params string[] deniedPermissions)
+        protected Phone Phone { get; private set; }
+
+        /// <summary>Starts the app and returns its first screen.</summary>
+        protected string Start(int sdk = 28, params string[] deniedPermissions)
         {
-            Screen = new StringWriter();
-            var phone = Phone.Start(new[] { typeof(MainActivity).Assembly }, Screen, sdk, deniedPermissions);
-            phones.Add(phone);
-            return phone;
+            screen = new StringWriter();
+            Phone = Phone.Start(new[] { typeof(MainActivity).Assembly }, screen, sdk, deniedPermissions);
+            phones.Add(Phone);
+            return screen.ToString();
+        }
+
+        /// <summary>Types the touches and returns what the phone printed for them.</summary>
+        protected string Run(params string[] lines)
+        {
+            var printed = screen.ToString().Length;
+            foreach (var line in lines)
+            {
+                Phone.Run(line);
+            }
+            return screen.ToString().Substring(printed);
         }
 
         public void Dispose()

@@ -8,12 +8,12 @@ namespace FlashLightApp.Tests
         [Fact]
         public void StartShowsMainPageWithDefaultsAndAsksForPermissions()
         {
-            var phone = Start();
+            var screen = Start();
 
-            Assert.Contains("Image LambButton: off_0.png width 200", Screen.ToString());
-            Assert.Equal("Lamp Was Stopped", ((Label)phone.Find("RepeaterStatus")).Text);
-            Assert.Equal("5 Second", ((Label)phone.Find("SliderValue")).Text);
-            Assert.Contains("asks for android.permission.INTERNET, android.permission.CAMERA, android.permission.FLASHLIGHT (request 0)", Screen.ToString());
+            Assert.Contains("Image LambButton: off_0.png width 200", screen);
+            Assert.Equal("Lamp Was Stopped", ((Label)Phone.Find("RepeaterStatus")).Text);
+            Assert.Equal("5 Second", ((Label)Phone.Find("SliderValue")).Text);
+            Assert.Contains("asks for android.permission.INTERNET, android.permission.CAMERA, android.permission.FLASHLIGHT (request 0)", screen);
         }
     }
 }

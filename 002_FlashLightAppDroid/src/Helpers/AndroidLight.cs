@@ -1,5 +1,6 @@
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(FlashLightApp.Droid.Helpers.AndroidLight))]
 namespace FlashLightApp.Droid.Helpers
 {
     public class AndroidLight : Interfaces.ILightHelp

@@ -1,0 +1,25 @@
+using Xunit;
+
+namespace FlashLightApp.Tests
+{
+    public class TorchTests : PhoneTest
+    {
+        [Theory]
+        [InlineData(28)]
+        [InlineData(21)]
+        public void LampTapsSwitchTheTorchOnAndOff(int sdk)
+        {
+            Start(sdk);
+
+            var lit = Run("tap LambButton");
+            var dark = Run("tap LambButton");
+
+            Assert.Contains("torch on", lit);
+            Assert.Contains("LambButton: on_0.png", lit);
+            Assert.Contains("backgroundImage: bg_on.png", lit);
+            Assert.Contains("torch off", dark);
+            Assert.Contains("LambButton: off_0.png", dark);
+            Assert.Contains("backgroundImage: bg.png", dark);
+        }
+    }
+}
