@@ -140,7 +140,7 @@ namespace FlashLightApp
             if (newStep < 1.0) { slider.Value = 1; newStep = 1; }
             // One slider step is 100 ms, so a value of 25 reads "2,5 Second". The decimal point is
             // always shown as a comma.
-            SliderValue.Text = string.Format("{0} Second", ((newStep * 100) / 1000).ToString("#.##")).Replace(".", ",");
+            SliderValue.Text = string.Format("{0} Second", ((newStep * 100) / 1000).ToString("#.##", System.Globalization.CultureInfo.InvariantCulture)).Replace(".", ",");
             // The "#.##" format drops a leading zero, so 5 becomes ",5" and is padded to "0,5".
             if (SliderValue.Text.Substring(0, 1) == ",")
             {
