@@ -1,6 +1,7 @@
 using FlashLightApp.Renderers;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AdMobView), typeof(FlashLightApp.Droid.Renderers.AdMobViewRenderer))]
 namespace FlashLightApp.Droid.Renderers
 {
     public class AdMobViewRenderer : ViewRenderer
