@@ -84,9 +84,13 @@ namespace AndroidStandIn
 
         public void Post(Action action)
         {
-            if (!mainQueue.IsAddingCompleted)
+            try
             {
                 mainQueue.Add(action);
+            }
+            catch (InvalidOperationException)
+            {
+                // The phone is off: nothing runs any more.
             }
         }
 
@@ -162,6 +166,10 @@ namespace AndroidStandIn
         {
             foreach (var action in mainQueue.GetConsumingEnumerable())
             {
+                if (mainQueue.IsAddingCompleted)
+                {
+                    break;
+                }
                 try
                 {
                     action();

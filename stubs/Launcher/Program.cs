@@ -22,7 +22,7 @@ for (var i = 0; i + 1 < args.Length; i += 2)
     }
 }
 
-var installed = Directory.GetFiles(AppContext.BaseDirectory, "FlashLightApp*.dll").Select(Assembly.LoadFrom);
+var installed = Directory.GetFiles(AppContext.BaseDirectory, "*.dll").Select(Assembly.LoadFrom);
 using var phone = Phone.Start(installed, Console.Out, sdk, denied.ToArray());
 string line;
 while (!phone.Finished && (line = Console.ReadLine()) != null)
