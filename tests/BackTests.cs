@@ -14,6 +14,10 @@ namespace FlashLightApp.Tests
             Assert.Contains("interstitial advert insadid", Run("back"));
             Assert.False(Phone.Finished);
             Assert.Contains("app finished", Run("back"));
+
+            var offline = Start(offline: true);
+            Assert.DoesNotContain("app finished", offline + Run("tap LambButton"));
+            Assert.Contains("app finished", Run("back"));
         }
 
         [Fact]
@@ -28,7 +32,7 @@ namespace FlashLightApp.Tests
         [Fact]
         public void RefusedPermissionShowsOneDialogThatAsksAgainOrCloses()
         {
-            var screen = Start(28, Android.Manifest.Permission.Camera);
+            var screen = Start(28, false, Android.Manifest.Permission.Camera);
 
             Assert.Single(Regex.Matches(screen, "dialog \"Flash Light App\": You must grant permissions"));
             Assert.Equal(Resource.Mipmap.icon, Phone.Dialog.Icon);

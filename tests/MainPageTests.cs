@@ -18,6 +18,7 @@ namespace FlashLightApp.Tests
             var blinkMode = Run("tap blinkButton", "slide SliderV 1");
             var blinking = Run("tap LambButton", "wait 1000");
             var stopped = Run("tap LambButton", "wait 300");
+            var restarted = Run("slide SliderV 5", "tap LambButton", "tap LambButton", "tap LambButton", "wait 1250");
             var normalMode = Run("tap normalButton");
 
             Assert.Contains("Slider SliderV: 1", blinkMode);
@@ -28,6 +29,7 @@ namespace FlashLightApp.Tests
             Assert.Contains("RepeaterStatus: Lamp Was Stopped", stopped);
             Assert.Equal("torch off", Regex.Matches(blinking + stopped, "torch (on|off)").Last().Value);
             Assert.True(Regex.Matches(stopped, "torch (on|off)").Count <= 1);
+            Assert.InRange(Regex.Matches(restarted, "torch (on|off)").Count, 1, 2);
             Assert.DoesNotContain("SliderV", normalMode);
         }
 

@@ -24,10 +24,10 @@ namespace FlashLightApp.Tests
         protected Phone Phone { get; private set; }
 
         /// <summary>Starts the app and returns its first screen.</summary>
-        protected string Start(int sdk = 28, params string[] deniedPermissions)
+        protected string Start(int sdk = 28, bool offline = false, params string[] deniedPermissions)
         {
             screen = new StringWriter();
-            Phone = Phone.Start(new[] { typeof(MainActivity).Assembly }, screen, sdk, deniedPermissions);
+            Phone = Phone.Start(new[] { typeof(MainActivity).Assembly }, screen, sdk, offline, deniedPermissions);
             phones.Add(Phone);
             return screen.ToString();
         }

@@ -20,6 +20,8 @@ namespace FlashLightApp.Tests
             Assert.Contains("torch off", dark);
             Assert.Contains("LambButton: off_0.png", dark);
             Assert.Contains("backgroundImage: bg.png", dark);
+            // With the torch off, another app can have the camera.
+            Android.Hardware.Camera.Open().Release();
         }
     }
 }

@@ -14,6 +14,7 @@ namespace FlashLightApp
         private bool Repeater;
         private bool starting;
         private bool stateWaiting;
+        private int blinkCycle;
         private ILightHelp lighter;
         private double repeatVal = 50;
         private SQLiteManager sqlManager = new SQLiteManager();
@@ -75,9 +76,10 @@ namespace FlashLightApp
                     if (starting)
                     {
                         // Blink mode: the timer fires Start every repeatVal * 100 ms and keeps
-                        // running while Start returns true. A slider value of 50 gives a 5000 ms
-                        // period.
-                        Xamarin.Forms.Device.StartTimer(TimeSpan.FromMilliseconds(repeatVal * 100), Start); //Start Counting for new cycle
+                        // running while its cycle is the latest and Start returns true. A slider
+                        // value of 50 gives a 5000 ms period.
+                        var cycle = ++blinkCycle;
+                        Xamarin.Forms.Device.StartTimer(TimeSpan.FromMilliseconds(repeatVal * 100), () => cycle == blinkCycle && Start()); //Start Counting for new cycle
                     }
                     else
                     {
@@ -224,7 +226,7 @@ namespace FlashLightApp
                     return false;
                 }
             }
-            catch { }
+            catch { stateWaiting = false; }
             return true;
         }
         void UpdateSetting() {

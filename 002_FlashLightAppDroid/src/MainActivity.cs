@@ -50,13 +50,9 @@ namespace FlashLightApp.Droid
                     AdRequest adRequest = new AdRequest.Builder().Build();
                     insAd.LoadAd(adRequest);
 
-                    // Finish the activity once the advert closes or fails to load, so pressing
-                    // back always ends the app through the advert.
+                    // Finish the activity once the advert closes, so pressing back ends the app
+                    // through the advert.
                     insAd.RewardedVideoAdClosed += (s, e) => {
-                        Finish();
-                    };
-
-                    insAd.RewardedVideoAdFailedToLoad += (s, e) => {
                         Finish();
                     };
                 }
@@ -100,10 +96,10 @@ namespace FlashLightApp.Droid
 
         public override void OnBackPressed()
         {
-            if (!isDebug)
+            if (!isDebug && insAd.IsLoaded)
             {
-                // Outside debug, back shows the advert instead of finishing; the app closes from
-                // the advert handlers.
+                // Outside debug, back shows the loaded advert instead of finishing; the app closes
+                // from the advert handler. Without a loaded advert, back finishes at once.
                 insAd.Show();
             }
             else

@@ -1,5 +1,5 @@
-// Stand-in for Google's ads SDK: adverts load blank, and an interstitial shows on the phone
-// stand-in's screen until back closes it.
+// Stand-in for Google's ads SDK: adverts load blank, or fail to load on an offline phone, and an
+// interstitial shows on the phone stand-in's screen until back closes it.
 using System;
 using Android.Content;
 using AndroidStandIn;
@@ -36,7 +36,7 @@ namespace Android.Gms.Ads
         public string AdUnitId { get; set; }
         public bool IsLoaded { get; private set; }
 
-        public void LoadAd(AdRequest request) => IsLoaded = AdSize != null && AdUnitId != null;
+        public void LoadAd(AdRequest request) => IsLoaded = AdSize != null && AdUnitId != null && !Phone.Current.Offline;
     }
 
     public class InterstitialAd : Reward.IRewardedVideoAdListener
@@ -48,11 +48,17 @@ namespace Android.Gms.Ads
         public string AdUnitId { get; set; }
         public bool IsLoaded { get; private set; }
         public event EventHandler RewardedVideoAdClosed;
-#pragma warning disable CS0067 // a blank advert never fails to load
         public event EventHandler RewardedVideoAdFailedToLoad;
-#pragma warning restore CS0067
 
-        public void LoadAd(AdRequest request) => IsLoaded = AdUnitId != null;
+        /// <summary>Loads at once; offline, the failure is reported later, on the main thread.</summary>
+        public void LoadAd(AdRequest request)
+        {
+            IsLoaded = AdUnitId != null && !Phone.Current.Offline;
+            if (!IsLoaded)
+            {
+                Phone.Current.Post(() => RewardedVideoAdFailedToLoad?.Invoke(this, EventArgs.Empty));
+            }
+        }
 
         public void Show()
         {

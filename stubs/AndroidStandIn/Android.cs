@@ -222,7 +222,16 @@ namespace Android.Hardware
             public string FlashMode { get; set; } = FlashModeOff;
         }
 
-        public static Camera Open() => new Camera();
+        /// <summary>Only one client at a time may hold the camera, as on a phone.</summary>
+        public static Camera Open()
+        {
+            if (Phone.Current.CameraOpen)
+            {
+                throw new InvalidOperationException("Fail to connect to camera service");
+            }
+            Phone.Current.CameraOpen = true;
+            return new Camera();
+        }
 
         public void SetPreviewTexture(Graphics.SurfaceTexture texture)
         {
@@ -241,9 +250,7 @@ namespace Android.Hardware
         {
         }
 
-        public void Release()
-        {
-        }
+        public void Release() => Phone.Current.CameraOpen = false;
     }
 }
 

@@ -31,9 +31,10 @@ namespace AndroidStandIn
         private Dictionary<View, string> names = new Dictionary<View, string>();
         private bool torchOn;
 
-        private Phone(TextWriter output, string[] deniedPermissions)
+        private Phone(TextWriter output, bool offline, string[] deniedPermissions)
         {
             this.output = output;
+            Offline = offline;
             this.deniedPermissions = deniedPermissions;
             mainThread = new Thread(RunMainThread) { IsBackground = true };
             mainThread.Start();
@@ -46,13 +47,15 @@ namespace AndroidStandIn
         public InterstitialAd Interstitial { get; set; }
         public bool Finished { get; set; }
         public bool OnMainThread => Thread.CurrentThread == mainThread;
+        public bool Offline { get; }
+        internal bool CameraOpen { get; set; }
 
         /// <summary>Starts the activity marked MainLauncher, as a phone does, and prints the first screen.</summary>
-        public static Phone Start(IEnumerable<Assembly> app, TextWriter output, int sdk = 28, params string[] deniedPermissions)
+        public static Phone Start(IEnumerable<Assembly> app, TextWriter output, int sdk = 28, bool offline = false, params string[] deniedPermissions)
         {
             Build.VERSION.SdkInt = (BuildVersionCodes)sdk;
             var launcher = app.SelectMany(a => a.GetTypes()).First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            var phone = Current = new Phone(output, deniedPermissions);
+            var phone = Current = new Phone(output, offline, deniedPermissions);
             phone.Invoke(() =>
             {
                 phone.Activity = (Activity)Activator.CreateInstance(launcher);

@@ -57,7 +57,8 @@ namespace FlashLightApp.Droid.Helpers
             }
             else
             {
-                // Older devices open the camera once and reuse it for every later toggle.
+                // Older devices open the camera when the torch goes on and release it when it
+                // goes off, so other apps can use it.
                 if (mCamera == null)
                 {
                     mCamera = Android.Hardware.Camera.Open();
@@ -73,6 +74,12 @@ namespace FlashLightApp.Droid.Helpers
                 mCamera.SetParameters(parameters);
 
                 mCamera.StartPreview();
+                if (!switchOn)
+                {
+                    mCamera.StopPreview();
+                    mCamera.Release();
+                    mCamera = null;
+                }
             }
         }
 
