@@ -47,7 +47,7 @@ namespace AndroidStandIn
         public InterstitialAd Interstitial { get; set; }
         public bool Finished { get; set; }
         public bool OnMainThread => Thread.CurrentThread == mainThread;
-        public bool Offline { get; }
+        internal bool Offline { get; }
         internal bool CameraOpen { get; set; }
 
         /// <summary>Starts the activity marked MainLauncher, as a phone does, and prints the first screen.</summary>
