@@ -66,7 +66,7 @@ namespace FlashLightApp.Droid
         {
             if (grantResults.Length != 0)
             {
-                for (global::System.Int32 i = 0; i < grantResults.Length; i++)
+                for (int i = 0; i < grantResults.Length; i++)
                 {
                     // Only the first refused permission triggers a dialog; the break stops more
                     // dialogs stacking up.
@@ -79,7 +79,7 @@ namespace FlashLightApp.Droid
                         alertDialog.SetButton("Grant Permission", (s, e) => {
                             // Asking again requests the whole list, using the index of the refused
                             // entry as the request code.
-                            RequestPermissions(PERMISSIONS, (global::System.Int32)i);
+                            RequestPermissions(PERMISSIONS, i);
                         });
                         alertDialog.SetButton2("Close", (s, e) => {
                             // Close goes through OnBackPressed, so outside debug the advert is

@@ -177,7 +177,7 @@ namespace FlashLightApp
             normalButton.BackgroundColor = Repeater ? Color.White : Color.FromRgb(242, 159, 68);
             blinkButton.BackgroundColor = Repeater ? Color.FromRgb(242, 159, 68) : Color.White;
 
-            sliderContainer.IsVisible = Repeater ? true : false;
+            sliderContainer.IsVisible = Repeater;
         }
         #endregion
 
