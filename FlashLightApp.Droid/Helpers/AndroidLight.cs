@@ -37,7 +37,7 @@ namespace FlashLightApp.Droid.Helpers
         public void ToggleCamera(bool switchOn)
         {
             // API 23 and later use the Camera2 torch, which needs no open camera or preview.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 23)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.M)
             {
                 var context = Android.App.Application.Context;
                 var cameraManager = (Android.Hardware.Camera2.CameraManager)context.GetSystemService(Android.Content.Context.CameraService);
@@ -62,7 +62,7 @@ namespace FlashLightApp.Droid.Helpers
                 if (mCamera == null)
                 {
                     mCamera = Android.Hardware.Camera.Open();
-                    if ((int)Android.OS.Build.VERSION.SdkInt >= 11)
+                    if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Honeycomb)
                     {
                         // A dummy surface texture gives the preview started below a target.
                         mCamera.SetPreviewTexture(new Android.Graphics.SurfaceTexture(0));

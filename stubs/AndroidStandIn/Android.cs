@@ -36,6 +36,8 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        Honeycomb = 11,
+        M = 23,
     }
 
     public static class Build
