@@ -164,7 +164,7 @@ namespace FlashLightApp
         }
         void ChangeLampButton()
         {
-            LambButton.Source = (lighton ? "on" : "off") + "_" + iconNumber + ".png";
+            LampButton.Source = (lighton ? "on" : "off") + "_" + iconNumber + ".png";
             backgroundImage.Source = "bg" + (lighton ? "_on" : "") + ".png";
         }
         void setSettings()

@@ -16,7 +16,7 @@ namespace FlashLightApp.Tests
             Assert.Contains("app finished", Run("back"));
 
             var offline = Start(offline: true);
-            Assert.DoesNotContain("app finished", offline + Run("tap LambButton"));
+            Assert.DoesNotContain("app finished", offline + Run("tap LampButton"));
             Assert.Contains("app finished", Run("back"));
         }
 

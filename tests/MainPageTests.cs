@@ -16,9 +16,9 @@ namespace FlashLightApp.Tests
             Start();
 
             var blinkMode = Run("tap blinkButton", "slide SliderV 1");
-            var blinking = Run("tap LambButton", "wait 1000");
-            var stopped = Run("tap LambButton", "wait 300");
-            var restarted = Run("slide SliderV 5", "tap LambButton", "tap LambButton", "tap LambButton", "wait 1250");
+            var blinking = Run("tap LampButton", "wait 1000");
+            var stopped = Run("tap LampButton", "wait 300");
+            var restarted = Run("slide SliderV 5", "tap LampButton", "tap LampButton", "tap LampButton", "wait 1250");
             var normalMode = Run("tap normalButton");
 
             Assert.Contains("Slider SliderV: 1", blinkMode);
@@ -60,26 +60,26 @@ namespace FlashLightApp.Tests
             Start();
 
             var picked = Run("tap Icon2");
-            var lit = Run("tap LambButton");
+            var lit = Run("tap LampButton");
 
-            Assert.Contains("LambButton: off_2.png", picked);
+            Assert.Contains("LampButton: off_2.png", picked);
             Assert.Contains("Icon0: icon_1.png width 40", picked);
             Assert.Contains("Icon1: icon_2.png width 40", picked);
             Assert.Contains("Icon2: icon_3.png width 50", picked);
-            Assert.Contains("LambButton: on_2.png", lit);
+            Assert.Contains("LampButton: on_2.png", lit);
         }
 
         [Fact]
         public void LampTapSavesTheSettingsThatTheNextStartShows()
         {
             Start();
-            Run("tap Icon1", "tap blinkButton", "slide SliderV 5", "tap LambButton", "tap LambButton");
+            Run("tap Icon1", "tap blinkButton", "slide SliderV 5", "tap LampButton", "tap LampButton");
             Phone.Dispose();
 
             var restarted = Start();
 
             Assert.True(File.Exists(Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "FlashLight.db")));
-            Assert.Contains("LambButton: off_1.png", restarted);
+            Assert.Contains("LampButton: off_1.png", restarted);
             Assert.Contains("blinkButton: blink.png #FFF29F44", restarted);
             Assert.Contains("SliderValue: 0,5 Second", restarted);
         }

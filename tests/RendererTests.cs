@@ -27,7 +27,7 @@ namespace FlashLightApp.Tests
         public void ShadowEffectSetsALayerPaintOnAnImageViewAndIsLoggedElsewhere()
         {
             Start();
-            var image = Phone.Find("LambButton");
+            var image = Phone.Find("LampButton");
             var log = new StringWriter();
             var console = Console.Out;
             Console.SetOut(log);
