@@ -33,14 +33,14 @@ namespace FlashLightApp
         {
             // Saved settings replace the defaults only when row 1 exists. Otherwise the field
             // defaults stay in effect.
-            var setting_empty = sqlManager.Get(1); //Get Setting from DataBstase
-            if (setting_empty != null)
+            var savedSetting = sqlManager.Get(1); //Get Setting from Database
+            if (savedSetting != null)
             {
                 if (setting != null)
                 {
                     GC.SuppressFinalize(setting);
                 }
-                setting = setting_empty;
+                setting = savedSetting;
                 //...Setting Data
                 Repeater = setting.Repeater;
                 iconNumber = setting.selectedTool;
